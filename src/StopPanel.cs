@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class StopPanel : MonoBehaviour {
+
+	public void SetSiblingUI(){
+
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TileNumber : MonoBehaviour {
+
+    public int row;
+    public int columns;
+
+}
