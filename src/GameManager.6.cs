@@ -333,7 +333,7 @@ public partial class GameManager : MonoBehaviour {
                 }
 
                 UpdateEmptyTiles();
-                if (EmptyTiles.Count != 0 && activeScreen != ScreenTypes.StartScreen
+                if (EmptyTiles.Count != 0 && activeScreen != ScreenTypes.TutorialLevelFirst
                  && activeScreen != ScreenTypes.TutorialLevelSecond && activeScreen == ScreenTypes.StartGame) {
                     int firstValue;
                     int secondValue;
@@ -372,7 +372,7 @@ public partial class GameManager : MonoBehaviour {
                     }
 
                 }
-                else if (EmptyTiles.Count != 0 && activeScreen == ScreenTypes.StartScreen) {
+                else if (EmptyTiles.Count != 0 && activeScreen == ScreenTypes.TutorialLevelFirst) {
                     ScreenSwitch(ScreenTypes.TutorialLevelSecond);
                 }
                 else if (EmptyTiles.Count == 0 && !jokerMergeActive) {

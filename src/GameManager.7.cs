@@ -5,8 +5,9 @@ using UnityEngine;
 
 public enum ScreenTypes
 {
+    TutorialLevelFirst,
     LoadGame, ScoreScreen, StartGame, PauseScreen, GameOverScreen, Settings, PasswordScreen,
-    ContinueScreen, ShareSocialScreen, ShareSocialGame, GooglePlayIsNotActive, CheatScreen, AchievementsScreen, Gift,TutorialStart,TutorialLevelSecond
+    ContinueScreen, ShareSocialScreen, ShareSocialGame, GooglePlayIsNotActive, CheatScreen, AchievementsScreen, Gift,TutorialStart,TutorialLevelSecond, MainMenu, GameOver
 }
 
 public partial class GameManager : MonoBehaviour

@@ -204,7 +204,7 @@ public class UIManager : MonoBehaviour
                 FusionTutorialPassive();
                 SoundManager.instance.PlaySingle(10);
             }
-            else if ((backButtonActive && GameManager.instance.activeScreen.Equals(ScreenTypes.StartGame)) || GameManager.instance.activeScreen.Equals(ScreenTypes.TutorialLevel) || GameManager.instance.activeScreen.Equals(ScreenTypes.TutorialLevelSecond))
+            else if ((backButtonActive && GameManager.instance.activeScreen.Equals(ScreenTypes.StartGame)) || GameManager.instance.activeScreen.Equals(ScreenTypes.TutorialLevelFirst) || GameManager.instance.activeScreen.Equals(ScreenTypes.TutorialLevelSecond))
             {
                 SoundManager.instance.PlaySingle(0);
                 StopCoroutine(StopBlur());
