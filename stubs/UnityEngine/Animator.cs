@@ -40,6 +40,7 @@ namespace UnityEngine
         {
             var controller = new RuntimeAnimatorController { name = Path.GetFileNameWithoutExtension(path) };
             State last = null;
+            string defaultName = null;
             foreach (string raw in File.ReadAllLines(path))
             {
                 string line = raw.Split('#')[0].Trim();
@@ -63,12 +64,13 @@ namespace UnityEngine
                         controller.transitions.Add((w[1], from ? w[3] : null, w[from ? 5 : 3]));
                         break;
                     case "default":
-                        controller.defaultState = controller.states[w[1]];
+                        defaultName = w[1];
                         break;
                     default:
                         throw new FormatException(path + ": " + raw);
                 }
             }
+            if (defaultName != null) controller.defaultState = controller.states[defaultName];
             return controller;
         }
     }
@@ -79,6 +81,7 @@ namespace UnityEngine
         internal float time;
         public bool IsName(string name) { return state != null && state.name == name; }
         public float normalizedTime { get { return state == null || state.length == 0 ? 1 : time / state.length; } }
+        public bool loop { get { return state != null && state.loop; } }
     }
 
     public class Animator : Behaviour

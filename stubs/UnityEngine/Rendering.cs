@@ -91,11 +91,9 @@ namespace UnityEngine
                 Debug.LogError("ReadPixels was called to read pixels from system frame buffer, while not inside drawing frame.");
                 return;
             }
+            // Like Unity: a block reaching past the texture is an error, and only the part inside is read.
             if (source.x < 0 || source.y < 0 || source.xMax > from.width || source.yMax > from.height || destX < 0 || destY < 0)
-            {
                 Debug.LogError("Trying to read pixels out of bounds");
-                return;
-            }
             this.source = from;
             applied = false;
         }

@@ -30,6 +30,9 @@ namespace UnityEngine
         /// <summary>Empties the world: a fresh process, as far as the engine is concerned.</summary>
         public static void Reset()
         {
+            // What the last run left behind is gone: static references to it now compare equal to null.
+            foreach (GameObject go in objects) go.destroyed = true;
+            foreach (Component c in components) c.destroyed = true;
             objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear();
             pendingStart.Clear(); mainThread.Clear(); log.Clear();
             frame = 0; quitRequested = false; loading = false;
@@ -184,6 +187,18 @@ namespace UnityEngine
             {
                 Broadcast("OnApplicationQuit");
                 PlayerPrefs.Save();
+            }
+        }
+
+        /// <summary>Whether anything is still under way: a coroutine, an answer to deliver, a clip playing out.</summary>
+        public static bool Busy
+        {
+            get
+            {
+                lock (mainThread) if (mainThread.Count > 0) return true;
+                if (coroutines.Any(co => !co.done)) return true;
+                return components.OfType<Animator>().Any(a => a && a.isActiveAndEnabled && a.runtimeAnimatorController != null
+                    && !a.GetCurrentAnimatorStateInfo(0).loop && a.GetCurrentAnimatorStateInfo(0).normalizedTime < 1);
             }
         }
 
