@@ -404,7 +404,7 @@ public partial class GameManager : MonoBehaviour {
             {
                 Score = -(Score - previousScore);
             }
-            if (doubleCore == 2)
+            if ((GameGold - previousGold) != 0)
             {
                 negativeGameGold = true;
             }

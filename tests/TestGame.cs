@@ -46,6 +46,8 @@ public static class TestGame
         {
             ["Tutorial"] = 1, ["Save"] = 1, ["FusierTutorial"] = 1, ["PassiveTutorial"] = 1, ["BackTutorial"] = 1,
             ["PreviousNeedJoker"] = 500, ["PreviousNeedBack"] = 200, ["GameGold"] = 0f, ["PreviousScore"] = 0,
+            // Today's gift was taken already, so the gift panel stays shut.
+            ["LoginDay"] = DateTime.UtcNow.Day, ["Day"] = DateTime.UtcNow.Day,
         };
         for (int r = 0; r < 7; r++)
             for (int c = 0; c < 7; c++)
@@ -65,4 +67,7 @@ public static class TestGame
     }
 
     public static List<string> Log() { return Host.TakeLog(); }
+
+    /// <summary>How many dice, jokers and passive tiles the board shows.</summary>
+    public static int Dice(Host host) { return Board(host).Sum(row => row.Split(' ').Count(cell => cell != ".")); }
 }
