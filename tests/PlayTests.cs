@@ -109,7 +109,7 @@ public class PlayTests
         Assert.InRange(added, 1, 2);
     }
 
-    static Dictionary<string, object> FullBoard()
+    public static Dictionary<string, object> FullBoard()
     {
         return TestGame.SavedGame(new[] { "12345", "23451", "34512", "45123", "5123." },
             ("Gold", 1000), ("HighScore", 10), ("PreviousScore", 40), ("GameGold", 7f), ("Experience", 99));
