@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (not available here): the player loop that a host (the start or a
 // test) drives. It keeps every object, calls the lifecycle methods in Unity's order, runs
-// coroutines, animators, particle systems and pointer events on a fixed time step, and collects
-// the log.
+// coroutines, animators, particle systems, pointer events and the UI layout on a fixed time step,
+// and collects the log.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -182,6 +182,9 @@ namespace UnityEngine
                 else if (c is ParticleSystem ps && ps && ps.gameObject.activeInHierarchy) ps.Advance(Time.deltaTime);
             }
             FlushDestroyed();
+            // The canvases' layout rebuild before drawing: each layout group works out its cells.
+            foreach (Component c in components.ToList())
+                if (c is UI.LayoutGroup layout && layout && layout.isActiveAndEnabled) layout.CalculateLayoutInputHorizontal();
 
             if (quitRequested)
             {
