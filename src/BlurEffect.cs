@@ -192,7 +192,7 @@ public class BlurEffect : MonoBehaviour
         // 510×245 texture.
         Texture2D sprite = new Texture2D(510, 245, TextureFormat.RGB24, false);
 
-        sprite.ReadPixels(new Rect(0, 260, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
+        sprite.ReadPixels(new Rect(0, 260, sprite.width, sprite.height), 0, 0);
         sprite.Apply();
 
         Camera.main.targetTexture = null;
