@@ -263,9 +263,10 @@ public sealed class Scene
         Image appearImage = Img("AppearImage", gameOver.transform, new Vector2(-200, 0), new Vector2(100, 100));
         Image appearBG = Img("AppearBackground", gameOver.transform, new Vector2(0, 0), new Vector2(300, 300));
         Image shareImage = Img("ShareImage", gameOver.transform, new Vector2(200, 0), new Vector2(100, 100));
-        GameObject tileCrop = Node("TileRenderCrop", gameOver.transform, new Vector2(0, -150), new Vector2(300, 300));
+        // The crops rest at the origin and unit scale, where BlurEffect.ResetTileScreen puts them back.
+        GameObject tileCrop = Node("TileRenderCrop", gameOver.transform, Vector2.zero, new Vector2(300, 300));
         Image tileRender = Img("TileRender", tileCrop.transform, Vector2.zero, new Vector2(300, 300));
-        GameObject appearCrop = Node("AppearTileRenderCrop", gameOver.transform, new Vector2(0, -150), new Vector2(300, 300));
+        GameObject appearCrop = Node("AppearTileRenderCrop", gameOver.transform, Vector2.zero, new Vector2(300, 300));
         Image appearTileRender = Img("AppearTileRender", appearCrop.transform, Vector2.zero, new Vector2(300, 300));
         slot = 8;
         Btn("menu", gameOver.transform, () => game.GameOverToMainMenu());
