@@ -55,7 +55,7 @@ public class BlurTests
     [Fact]
     public void EachPanelOpensOverItsOwnCaptureAndTheCameraReturnsToTheScreen()
     {
-        Host host = TestGame.Boot(TestGame.SavedGame(new[] { "1234J", "34512", "51234", "2345.", "45..." }, ("FusierTutorial", 0), ("PassiveTutorial", 0)));
+        Host host = TestGame.Boot(TestGame.SavedGame(new[] { "1234J", "34512", "51234", "2345.", "45..." }, ("FusierTutorial", 0), ("PassiveTutorial", 0), ("LoginDay", 0)));
         Assert.Contains("free: 360x640 from BlurCamera", host.Captures());
         // The joker on the board brings the passive tutorial up once the game is under way.
         foreach (var (command, panel) in new[] { ("free close", null), ("play", "passive"), ("passive close", null), ("fusion", "fusion"), ("fusion close", null),
@@ -117,7 +117,7 @@ public class BlurTests
     [Fact]
     public void MergeEffectsComeAndGoAndTheBoardFullEffectLeavesOnceThereIsRoom()
     {
-        Host host = TestGame.Boot(TestGame.SavedGame(new[] { "12345", "13452", "21534", "45123", "5421." }, ("HighScore", 10), ("HighScoreActive", 1)));
+        Host host = TestGame.Boot(TestGame.SavedGame(new[] { "12345", "13452", "21534", "45123", "5421." }, ("HighScore", 10), ("HighScoreActive", 1), ("LoginDay", 0)));
         host.scene.ui.goldAnimation.AddComponent<Watch>();
         host.Execute("free coins");
         host.Execute("free close");
