@@ -471,7 +471,7 @@ public partial class GameManager : MonoBehaviour
                         }
                         else if (t.Number == 4 && GameServiceController.instance.achCompleted[19] == false)
                         {
-                            mergeFour = 1;
+                            MergeFour = 1;
                         }
                         else if (t.Number == 5 && GameServiceController.instance.achCompleted[24] == false)
                         {

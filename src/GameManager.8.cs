@@ -274,7 +274,7 @@ public partial class GameManager : MonoBehaviour
                             else if (tile.Number == 3 && !GameServiceController.instance.achCompleted[14])
                                 MergeThree = 1;
                             else if (tile.Number == 4 && !GameServiceController.instance.achCompleted[19])
-                                mergeFour = 1;
+                                MergeFour = 1;
                             else if (tile.Number == 5 && !GameServiceController.instance.achCompleted[24])
                                 MergeFive = 1;
                             else if (tile.Number == 6 && !GameServiceController.instance.achCompleted[29])

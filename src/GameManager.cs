@@ -604,23 +604,23 @@ public partial class GameManager : MonoBehaviour {
 			fuseUp += value;
 			if( fuseUp % 5 == 0 && fuseUp < 26 && !GameServiceController.instance.achCompleted[ 30 ] )
 			{
-				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_25", 30, 50 );
+				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_30", 30, 50 );
 			}
 			if( fuseUp % 10 == 0 && fuseUp < 51 && !GameServiceController.instance.achCompleted[ 31 ] )
 			{
-				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_26", 31, 50 );
+				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_31", 31, 50 );
 			}
 			if( fuseUp % 10 == 0 && fuseUp < 101 && !GameServiceController.instance.achCompleted[ 32 ] )
 			{
-				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_27", 32, 75 );
+				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_32", 32, 75 );
 			}
 			if( fuseUp % 25 == 0 && fuseUp < 251 && !GameServiceController.instance.achCompleted[ 33 ] )
 			{
-				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_28", 33, 100 );
+				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_33", 33, 100 );
 			}
 			if( fuseUp % 50 == 0 && fuseUp < 501 && !GameServiceController.instance.achCompleted[ 34 ] )
 			{
-				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_29", 34, 125 );
+				GameServiceController.instance.UnlockAchievement( "ACHIEVEMENT_ID_34", 34, 125 );
 			}
 			PlayerPrefs.SetInt( "FuseUp", fuseUp );
 		}
