@@ -229,7 +229,8 @@ public sealed class Host
         if (ui.freeMenu.activeInHierarchy && !Offscreen(ui.freeMenu))
             s.Append("\ngifts: " + string.Join(" ", new[] { 1, 2, 3, 4, 5, 6, 0 }.Select((box, day) => "day" + (day + 1) + "="
                 + (gifts.giftValue[box].activeSelf ? gifts.giftValue[box].transform.GetChild(0).GetComponent<Text>().text : "-")
-                + (gifts.giftCheck[box].activeSelf ? "(taken)" : ""))));
+                + (gifts.giftCheck[box].activeSelf ? "(taken)" : "")))
+                + (gifts.advertIMG.sprite != null ? " | ad picture " + gifts.advertIMG.sprite.texture.width + "x" + gifts.advertIMG.sprite.texture.height : ""));
         if (game.gamePanel.activeInHierarchy && game.AllTiles[1, 1] != null)
             for (int r = 1; r <= 5; r++)
             {

@@ -22,6 +22,21 @@ public static class TestGame
         Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
     }
 
+    /// <summary>Stops both web hosts (false: they stop answering) or starts them again on the same
+    /// port with the same date (the proxy setting is read once per process).</summary>
+    public static bool WebRunning
+    {
+        get { return running; }
+        set
+        {
+            if (value == running) return;
+            if (value) Web = new WebHost(port) { Date = Web.Date };
+            else Web.Dispose();
+            running = value;
+        }
+    }
+    static bool running = true;
+
     public static string PrefsFile { get; private set; }
 
     /// <summary>Boots with these saved PlayerPrefs (key to int, float or string) and runs until the main menu is idle.</summary>
