@@ -67,7 +67,8 @@ namespace UnityEngine
                         defaultName = w[1];
                         break;
                     default:
-                        throw new FormatException(path + ": " + raw);
+                        Debug.LogError(path + ": not understood: " + raw);
+                        break;
                 }
             }
             if (defaultName != null) controller.defaultState = controller.states[defaultName];

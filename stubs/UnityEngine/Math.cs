@@ -84,7 +84,6 @@ namespace UnityEngine
         public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
         public float xMax { get { return x + width; } }
         public float yMax { get { return y + height; } }
-        public bool Contains(Vector2 point) { return point.x >= x && point.x < xMax && point.y >= y && point.y < yMax; }
     }
 
     public class RectOffset
@@ -140,11 +139,6 @@ namespace UnityEngine
         {
             if (minInclusive >= maxExclusive) return minInclusive;
             return minInclusive + (int)(Next() % (uint)(maxExclusive - minInclusive));
-        }
-
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (maxInclusive - minInclusive) * (Next() & 0x7FFFFF) / (float)0x7FFFFF;
         }
     }
 }

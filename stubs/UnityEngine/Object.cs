@@ -104,8 +104,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -164,11 +162,6 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
-        {
-            return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c);
-        }
-
         public T[] GetComponents<T>() { return components.Where(c => c).OfType<T>().ToArray(); }
 
         public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -190,8 +183,6 @@ namespace UnityEngine
             }
             if (!received) Debug.LogError("SendMessage " + methodName + " has no receiver on " + name + "!");
         }
-
-        public void SendMessage(string methodName) { SendMessage(methodName, null); }
     }
 
     public class Component : Object
@@ -206,7 +197,6 @@ namespace UnityEngine
         internal virtual void ResetClone() { }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return go.GetComponent(type); }
 
         public T GetComponentInParent<T>()
         {

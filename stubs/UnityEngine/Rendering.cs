@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5;
 
         /// <summary>The first enabled camera tagged MainCamera.</summary>
@@ -72,14 +71,13 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public readonly TextureFormat format;
         /// <summary>The render texture the pixels were last read from, and whether Apply followed.</summary>
         public RenderTexture source;
         public bool applied;
 
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            w = width; h = height; format = textureFormat;
+            w = width; h = height;
         }
 
         /// <summary>Copies a block of the active render texture; out-of-bounds reads fail as in Unity.</summary>
@@ -105,7 +103,6 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
         {
@@ -114,7 +111,7 @@ namespace UnityEngine
                 Debug.LogError("Could not create sprite: the rect lies outside the texture.");
                 return null;
             }
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = "sprite" };
+            return new Sprite { texture = texture, rect = rect, name = "sprite" };
         }
     }
 
@@ -136,7 +133,7 @@ namespace UnityEngine
         public bool playOnAwake { get; set; }
         public float duration = 1f;
         public bool disableWhenStopped;
-        public bool isPlaying { get; private set; }
+        bool isPlaying;
         float time;
         int seenFrame = -2;
 

@@ -115,7 +115,6 @@ namespace UnityEngine
                 if (parts.Length != 3) continue;
                 if (parts[0] == "int") values[parts[1]] = int.Parse(parts[2], CultureInfo.InvariantCulture);
                 else if (parts[0] == "float") values[parts[1]] = float.Parse(parts[2], CultureInfo.InvariantCulture);
-                else values[parts[1]] = Uri.UnescapeDataString(parts[2]);
             }
         }
 
@@ -123,22 +122,18 @@ namespace UnityEngine
         {
             string path = FilePath;
             if (string.IsNullOrEmpty(path)) return;
-            var lines = Values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p =>
-                p.Value is int i ? "int\t" + p.Key + "\t" + i.ToString(CultureInfo.InvariantCulture)
-                : p.Value is float f ? "float\t" + p.Key + "\t" + f.ToString("R", CultureInfo.InvariantCulture)
-                : "string\t" + p.Key + "\t" + Uri.EscapeDataString((string)p.Value));
+            var lines = Values.OrderBy(p => p.Key, StringComparer.Ordinal).Select(p => p.Value is int i
+                ? "int\t" + p.Key + "\t" + i.ToString(CultureInfo.InvariantCulture)
+                : "float\t" + p.Key + "\t" + ((float)p.Value).ToString("R", CultureInfo.InvariantCulture));
             File.WriteAllLines(path + ".tmp", lines);
             File.Move(path + ".tmp", path, true);
         }
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static int GetInt(string key) { return Values.TryGetValue(key, out object v) && v is int i ? i : 0; }
         public static float GetFloat(string key) { return Values.TryGetValue(key, out object v) && v is float f ? f : 0f; }
-        public static string GetString(string key) { return Values.TryGetValue(key, out object v) && v is string s ? s : ""; }
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
-        public static void SetString(string key, string value) { Values[key] = value; }
     }
 }

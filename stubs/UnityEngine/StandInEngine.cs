@@ -295,7 +295,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { StandInEngine.log.Add(message?.ToString()); }
-        public static void LogWarning(object message) { StandInEngine.log.Add("Warning: " + message); }
         public static void LogError(object message) { StandInEngine.log.Add("Error: " + message); }
         public static void LogException(Exception exception) { StandInEngine.log.Add("Exception: " + exception); }
     }

@@ -61,12 +61,6 @@ namespace UnityEngine
             set { local = parentTransform == null ? value : parentTransform.InverseTransformPoint(value); }
         }
 
-        public Vector3 TransformPoint(Vector3 point)
-        {
-            World(out double x, out double y, out double z, out double sx, out double sy, out double sz);
-            return new Vector3((float)(x + sx * point.x), (float)(y + sy * point.y), (float)(z + sz * point.z));
-        }
-
         public Vector3 InverseTransformPoint(Vector3 point)
         {
             World(out double x, out double y, out double z, out double sx, out double sy, out double sz);
