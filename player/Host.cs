@@ -227,7 +227,7 @@ public sealed class Host
         s.Append("\npanels: " + Panels(scene));
         WebTextFileChecker gifts = scene.gifts;
         if (ui.freeMenu.activeInHierarchy && !Offscreen(ui.freeMenu))
-            s.Append("\ngifts: " + string.Join(" ", new[] { 1, 2, 3, 4, 5, 6, 0 }.Select((box, day) => "day" + (day + 1) + "="
+            s.Append("\ngifts: " + string.Join(" ", Enumerable.Range(0, 7).Select(box => "day" + (box + 1) + "="
                 + (gifts.giftValue[box].activeSelf ? gifts.giftValue[box].transform.GetChild(0).GetComponent<Text>().text : "-")
                 + (gifts.giftCheck[box].activeSelf ? "(taken)" : "")))
                 + (gifts.advertIMG.sprite != null ? " | ad picture " + gifts.advertIMG.sprite.texture.width + "x" + gifts.advertIMG.sprite.texture.height : ""));

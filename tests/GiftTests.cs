@@ -34,24 +34,24 @@ public class GiftTests : IDisposable
     {
         TestGame.Web.Date = new DateTime(2024, 3, 1);
         Host host = TestGame.Boot();
-        Assert.StartsWith("gifts: day1=- day2=- day3=- day4=- day5=- day6=- day7=50 |", Line(host, "gifts:"));
+        Assert.StartsWith("gifts: day1=50 day2=- day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         host.Execute("free close");
         Assert.Equal(50, PlayerPrefs.GetInt("Gold"));
 
         host = NextLaunch(host, 2);
-        Assert.StartsWith("gifts: day1=100 day2=- day3=- day4=- day5=- day6=- day7=50(taken) |", Line(host, "gifts:"));
+        Assert.StartsWith("gifts: day1=50(taken) day2=100 day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         host.Execute("free close");
         Assert.Equal(150, PlayerPrefs.GetInt("Gold"));
 
         host = NextLaunch(host, 2);
         Assert.Equal("panels: main menu", Line(host, "panels:"));
         host.Execute("free");
-        Assert.StartsWith("gifts: day1=100(taken) day2=- day3=- day4=- day5=- day6=- day7=50(taken) |", Line(host, "gifts:"));
+        Assert.StartsWith("gifts: day1=50(taken) day2=100(taken) day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         host.Execute("free close");
         Assert.Equal(150, PlayerPrefs.GetInt("Gold"));
 
         host = NextLaunch(host, 8);
-        Assert.StartsWith("gifts: day1=- day2=- day3=- day4=- day5=- day6=- day7=50 |", Line(host, "gifts:"));
+        Assert.StartsWith("gifts: day1=50 day2=- day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         host.Execute("free close");
         Assert.Equal(200, PlayerPrefs.GetInt("Gold"));
     }
@@ -66,7 +66,7 @@ public class GiftTests : IDisposable
         Assert.Equal("panels: main menu", Line(host, "panels:"));
 
         host.Execute("free");
-        Assert.Equal("gifts: day1=100(taken) day2=- day3=- day4=- day5=- day6=- day7=50(taken) | ad picture 4x4", Line(host, "gifts:"));
+        Assert.Equal("gifts: day1=50(taken) day2=100(taken) day3=- day4=- day5=- day6=- day7=- | ad picture 4x4", Line(host, "gifts:"));
         host.Execute("free close");
         Assert.Equal(150, PlayerPrefs.GetInt("Gold"));
     }
@@ -77,7 +77,7 @@ public class GiftTests : IDisposable
         TestGame.Web.Date = new DateTime(2024, 3, 1);
         Host host = TestGame.Boot(new Dictionary<string, object> { ["Day"] = 1, ["LoginDay"] = 1, ["FirstDayValue"] = 0, ["SeventhDayValue"] = 50, ["DailyValue"] = 50 });
         Assert.Equal("", host.Execute("free"));
-        Assert.StartsWith("gifts: day1=- day2=- day3=- day4=- day5=- day6=- day7=50(taken) |", Line(host, "gifts:"));
+        Assert.StartsWith("gifts: day1=50(taken) day2=- day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         Assert.Equal("", host.Execute("free coins"));
         Assert.Equal(50, PlayerPrefs.GetInt("Gold"));
         Assert.Equal("", host.Execute("fb"));
