@@ -36,6 +36,7 @@ namespace UnityEngine
             objects.Clear(); components.Clear(); coroutines.Clear(); destroyQueue.Clear();
             pendingStart.Clear(); mainThread.Clear(); log.Clear();
             frame = 0; quitRequested = false; loading = false;
+            Time.Advance(frame);
             Input.Reset();
             RenderTexture.active = null;
             Social.Active = null;
