@@ -201,6 +201,8 @@ public sealed class Host
         return open.Count == 0 ? "none" : string.Join(", ", open);
     }
 
+    static bool Shown(GameObject go) { return go.activeInHierarchy && !Offscreen(go); }
+
     static bool Offscreen(GameObject go)
     {
         Animator animator = go.GetComponent<Animator>();
@@ -225,6 +227,13 @@ public sealed class Host
         if (ui.gameOverPanel.activeInHierarchy && !Offscreen(ui.gameOverPanel))
             s.Append(" | game over: score " + ui.gameOverMenuScore.text + ", cores " + ui.gameOverMenuCores.text + ", level " + game.levelGOText.text);
         s.Append("\npanels: " + Panels(scene));
+        // The settings icons: each on/off pair shows the button that switches to the other state
+        // (SoundManager shows soundImgOff while sound is on), the day or night image, the flag.
+        if (Shown(ui.settingsMenu) || Shown(ui.languagesMenu))
+            s.Append("\nicons: sound " + (ui.soundImgOff.activeSelf ? "on" : "off") + ", music " + (ui.settingMusicOff.activeSelf ? "on" : "off")
+                + ", " + (ui.dayImg.activeSelf ? "day" : "night") + ", " + ui.LanguageSmallImg.sprite.name);
+        else if (Shown(game.stopPanel))
+            s.Append("\nicons: sound " + (ui.stopSoundImgOff.activeSelf ? "on" : "off") + ", music " + (ui.stopMusicOff.activeSelf ? "on" : "off"));
         WebTextFileChecker gifts = scene.gifts;
         if (ui.freeMenu.activeInHierarchy && !Offscreen(ui.freeMenu))
             s.Append("\ngifts: " + string.Join(" ", new[] { 1, 2, 3, 4, 5, 6, 0 }.Select((box, day) => "day" + (day + 1) + "="
