@@ -197,7 +197,7 @@ public sealed class Host
 
     static string Panels(Scene scene)
     {
-        var open = scene.panels.Where(p => p.Value.activeInHierarchy && !Offscreen(p.Value)).Select(p => p.Key).ToList();
+        var open = scene.panels.Where(p => Shown(p.Value)).Select(p => p.Key).ToList();
         return open.Count == 0 ? "none" : string.Join(", ", open);
     }
 
@@ -224,7 +224,7 @@ public sealed class Host
             s.Append("score " + ui.scoreText.text + " | best " + ui.highscoreText.text + " | cores " + ui.goldText.text
                 + " (this game " + game.GameGold.ToString(CultureInfo.InvariantCulture) + ") | joker " + ui.needGoldText.text
                 + " | back " + ui.needBackText.text + (game.previousButton.GetComponent<Button>().interactable ? " (on)" : " (off)"));
-        if (ui.gameOverPanel.activeInHierarchy && !Offscreen(ui.gameOverPanel))
+        if (Shown(ui.gameOverPanel))
             s.Append(" | game over: score " + ui.gameOverMenuScore.text + ", cores " + ui.gameOverMenuCores.text + ", level " + game.levelGOText.text);
         s.Append("\npanels: " + Panels(scene));
         // The settings icons: each on/off pair shows the button that switches to the other state
@@ -235,7 +235,7 @@ public sealed class Host
         else if (Shown(game.stopPanel))
             s.Append("\nicons: sound " + (ui.stopSoundImgOff.activeSelf ? "on" : "off") + ", music " + (ui.stopMusicOff.activeSelf ? "on" : "off"));
         WebTextFileChecker gifts = scene.gifts;
-        if (ui.freeMenu.activeInHierarchy && !Offscreen(ui.freeMenu))
+        if (Shown(ui.freeMenu))
             s.Append("\ngifts: " + string.Join(" ", Enumerable.Range(0, 7).Select(box => "day" + (box + 1) + "="
                 + (gifts.giftValue[box].activeSelf ? gifts.giftValue[box].transform.GetChild(0).GetComponent<Text>().text : "-")
                 + (gifts.giftCheck[box].activeSelf ? "(taken)" : "")))
