@@ -206,9 +206,7 @@ public sealed class Host
     static bool Offscreen(GameObject go)
     {
         Animator animator = go.GetComponent<Animator>();
-        if (animator == null || animator.runtimeAnimatorController == null) return false;
-        var state = animator.GetCurrentAnimatorStateInfo(0);
-        return state.IsName("Closed") || state.IsName("Closing") || state.IsName("Hidden");
+        return animator != null && animator.offscreen;
     }
 
     /// <summary>What the screen shows: the screen, the texts, the open panels and the board.</summary>

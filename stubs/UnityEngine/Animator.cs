@@ -93,7 +93,8 @@ namespace UnityEngine
         readonly List<string> pending = new List<string>();
 
         public AnimatorCullingMode cullingMode { get; set; }
-        internal bool offscreen { get { return current != null && current.offscreen; } }
+        /// <summary>Whether the state playing has moved its object out of view (a closed panel).</summary>
+        public bool offscreen { get { return current != null && current.offscreen; } }
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public void SetTrigger(string name)
