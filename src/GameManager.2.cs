@@ -271,6 +271,7 @@ public partial class GameManager : MonoBehaviour {
 				Score = PlayerPrefs.GetInt ("PreviousScore");
 				NeedJokerGold = PlayerPrefs.GetInt ("PreviousNeedJoker");
 				NeedBackGold = PlayerPrefs.GetInt ("PreviousNeedBack");
+				preTurnCount = TurnCount;
 				StopCoroutine(OccurTile());
 				StartCoroutine (OccurTile ());
 			}

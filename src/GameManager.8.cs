@@ -758,7 +758,7 @@ public partial class GameManager : MonoBehaviour
         if (activeScreen == ScreenTypes.GameOver)
             Gold = Mathf.RoundToInt(GameGold);
 
-        if (PlayerPrefs.GetInt("Save") == 1 && AllTiles.Length != 0)
+        if (PlayerPrefs.GetInt("Save") == 1 && AllTiles[0, 0] != null)
         {
             int count = 0;
             foreach (Tile tile in AllTiles)

@@ -39,7 +39,7 @@ public partial class GameManager : MonoBehaviour {
                 Gold = (Mathf.RoundToInt(GameGold));
             }
 
-            if (PlayerPrefs.GetInt("Save") == 1 && AllTiles.Length != 0)
+            if (PlayerPrefs.GetInt("Save") == 1 && AllTiles[0, 0] != null)
             {
                 int s = 0;
                 foreach (var item in AllTiles)

@@ -92,6 +92,20 @@ public class JokerShopUndoTests
     }
 
     [Fact]
+    public void TheFirstBackTurnAfterResumingASavedGameRestoresTheBoardOfBeforeIt()
+    {
+        Host host = TestGame.Boot(TestGame.SavedGame(new[] { "11...", "..1..", ".....", ".....", "....." }, ("Gold", 1000), ("TurnCount", 4)));
+        host.Execute("play");
+        host.Execute("swipe 2 3 up 1");
+        host.Execute("back");
+        host.Execute("yes");
+        Assert.Equal(new[] { "1 1 . . .", ". . 1 . .", ". . . . .", ". . . . .", ". . . . ." }, TestGame.Board(host));
+        Assert.Contains("score 0 | best 0 | cores 800 (this game 0)", host.Describe());
+        host.Execute("swipe 2 3 up 1");
+        Assert.Equal("2", TestGame.Board(host)[0].Split(' ')[2]);
+    }
+
+    [Fact]
     public void BackTurnWithoutEnoughGoldOpensTheShopAndANewGameDisablesIt()
     {
         Host host = TestGame.Boot(TestGame.SavedGame(new[] { "11...", "..1..", ".....", ".....", "....." }, ("Gold", 100)));

@@ -78,6 +78,17 @@ public class SessionTests
     }
 
     [Fact]
+    public void PausingOrQuittingAtTheMainMenuCreditsPendingCoresWithoutWalkingTheUnloadedBoard()
+    {
+        Host host = TestGame.Boot(TestGame.SavedGame(Board, ("Gold", 300)));
+        host.Game.giftGoldValue = 50;
+        host.Execute("pause");
+        host.Quit();
+        Assert.DoesNotContain(TestGame.Log(), line => line.StartsWith("Exception:"));
+        Assert.Contains("int\tGold\t350", File.ReadAllText(TestGame.PrefsFile));
+    }
+
+    [Fact]
     public void AFinishedGamesCoresCountWhileTheAppIsAwayAndAreTakenBackOnItsReturn()
     {
         Host host = TestGame.Boot(PlayTests.FullBoard());
