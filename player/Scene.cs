@@ -269,8 +269,8 @@ public sealed class Scene
         GameObject appearCrop = Node("AppearTileRenderCrop", gameOver.transform, Vector2.zero, new Vector2(300, 300));
         Image appearTileRender = Img("AppearTileRender", appearCrop.transform, Vector2.zero, new Vector2(300, 300));
         slot = 8;
-        Btn("menu", gameOver.transform, () => game.GameOverToMainMenu());
-        Btn("again", gameOver.transform, () => game.GameOverToGameMenu());
+        Btn("menu", gameOver.transform, () => game.GameOverToMainMenu(), () => blur.ResetTileScreen());
+        Btn("again", gameOver.transform, () => game.GameOverToGameMenu(), () => blur.ResetTileScreen());
         Btn("share", gameOver.transform, () => blur.ShareSaveScreen());
 
         GameObject levelUp = Node("LevelUp", canvas, new Vector2(0, 100), new Vector2(400, 100), false);
@@ -305,7 +305,7 @@ public sealed class Scene
         GameObject day = Btn("night", settings.transform, () => ui.ChangeDayNightIMG(1)).gameObject;
         GameObject night = Btn("day", settings.transform, () => ui.ChangeDayNightIMG(0)).gameObject;
         night.SetActive(false);
-        Btn("languages", settings.transform, () => blur.BlurSaveScreen(2), () => ui.Languages());
+        Btn("languages", settings.transform, () => blur.BlurActive(), () => blur.BlurSaveScreen(2), () => ui.Languages());
         Btn("palette", settings.transform, () => ui.ColorPallet());
         Btn("settings close", settings.transform, () => ui.SettingsExit());
         Image languageFlag = Img("LanguageFlag", settings.transform, new Vector2(0, -300), new Vector2(60, 40));

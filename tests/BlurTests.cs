@@ -57,6 +57,7 @@ public class BlurTests
     {
         Host host = TestGame.Boot(TestGame.SavedGame(new[] { "1234J", "34512", "51234", "2345.", "45..." }, ("FusierTutorial", 0), ("PassiveTutorial", 0), ("LoginDay", 0)));
         Assert.Contains("free: 360x640 from BlurCamera", host.Captures());
+        host.scene.camera.gameObject.AddComponent<RenderProbe>();
         // The joker on the board brings the passive tutorial up once the game is under way.
         foreach (var (command, panel) in new[] { ("free close", null), ("play", "passive"), ("passive close", null), ("fusion", "fusion"), ("fusion close", null),
             ("escape", "stop"), ("resume", null), ("swipe 2 1 right", null), ("back", "back"), ("no", null), ("stop", null), ("menu", null),
@@ -67,11 +68,13 @@ public class BlurTests
             string after = host.Captures();
             Assert.Equal(panel == null ? new string[0] : new[] { panel + ": 360x640 from BlurCamera" }, after.Split('\n').Except(before));
             Assert.EndsWith("camera: target screen, blur off, blur object hidden", after);
+            foreach (string render in TestGame.Log().Where(l => l.StartsWith("render")))
+                Assert.Equal((command, "render BlurCamera, blur on, blur object shown, viewport 360x640"), (command, render));
         }
     }
 
     [Fact]
-    public void GameOverSharesItsCaptureAndCropsTheBoardShotUntilReset()
+    public void GameOverSharesItsCaptureAndCropsTheBoardShotUntilItsPanelIsLeft()
     {
         Host host = GameOver();
         BlurEffect blur = host.scene.blur;
@@ -81,7 +84,10 @@ public class BlurTests
         Assert.Same(blur.gameOverImg.sprite, host.Game.appearBG.sprite);
         Assert.Same(blur.tileRenderIMG.sprite, blur.appearTileRenderIMG.sprite);
 
-        blur.ResetTileScreen();
+        host.Execute("again");
+        Assert.Contains("crops: board (0.00, 0.00) x1, appear (0.00, 0.00) x1", host.Captures());
+        host = GameOver();
+        host.Execute("menu");
         Assert.Contains("crops: board (0.00, 0.00) x1, appear (0.00, 0.00) x1", host.Captures());
     }
 
