@@ -1,6 +1,7 @@
 // The start: runs the game as the Unity player does on a phone, on the stand-in engine. It reads
 // one command a line from the terminal, a pipe or a file and prints the screen after each.
-// Options: --seed N (repeatable dice), --prefs FILE (the saved game; default playerprefs.txt),
+// Options: --seed N (repeatable dice), --prefs FILE (the saved game; default playerprefs.txt; the
+// player's Play Games state is kept beside it, in FILE.playgames),
 // --proxy URL (where the web hosts are reached: the web-host stand-in).
 using System;
 using System.IO;
@@ -26,6 +27,7 @@ public static class Program
             }
         }
         Environment.SetEnvironmentVariable("PLAYERPREFS_FILE", Path.GetFullPath(prefs));
+        Environment.SetEnvironmentVariable("PLAYGAMES_FILE", Path.GetFullPath(prefs) + ".playgames");
         TextReader input = script != null ? new StreamReader(script) : Console.In;
 
         Host host = Host.Boot();

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
 using UnityEngine;
 using Xunit;
 
@@ -10,6 +12,7 @@ public class GiftTests : IDisposable
     {
         TestGame.WebRunning = true;
         TestGame.Web.Date = null;
+        TestGame.Web.Now = null;
     }
 
     static string Line(Host host, string start) { return host.Describe().Split('\n').FirstOrDefault(l => l.StartsWith(start)); }
@@ -92,6 +95,25 @@ public class GiftTests : IDisposable
         host = NextLaunch(host, 2);
         Assert.Equal("", host.Execute("fb"));
         Assert.Equal("", host.Execute("video"));
+    }
+
+    [Fact]
+    public async System.Threading.Tasks.Task TheTimeServiceAnswersTheWallClockOfTheZoneAskedSoTheGiftDayTurnsAtItsMidnight()
+    {
+        var web = new HttpClient(new HttpClientHandler { Proxy = new WebProxy("http://127.0.0.1:" + TestGame.Web.Port) });
+        TestGame.Web.Now = new DateTime(2024, 3, 1, 21, 30, 0, DateTimeKind.Utc);
+        Assert.Equal("{\"status\":\"OK\",\"zoneName\":\"Europe/Istanbul\",\"timestamp\":" + (long)(new DateTime(2024, 3, 2, 0, 30, 0) - DateTime.UnixEpoch).TotalSeconds + "}",
+            await web.GetStringAsync("http://api.timezonedb.com/?zone=Europe/Istanbul&format=json"));
+        Assert.Equal("{\"status\":\"FAILED\",\"message\":\"Record not found.\"}", await web.GetStringAsync("http://api.timezonedb.com/?zone=Mars/Olympus&format=json"));
+
+        // 23:30 on the 1st in Istanbul, then 00:30 on the 2nd while it is still the 1st in UTC.
+        TestGame.Web.Now = new DateTime(2024, 3, 1, 20, 30, 0, DateTimeKind.Utc);
+        Host host = TestGame.Boot();
+        host.Execute("free close");
+        host.Quit();
+        TestGame.Web.Now = new DateTime(2024, 3, 1, 21, 30, 0, DateTimeKind.Utc);
+        host = TestGame.Relaunch();
+        Assert.StartsWith("gifts: day1=50(taken) day2=100 day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
     }
 
     [Fact]

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -107,5 +108,37 @@ public class PlayGamesTests
             "Play Games achievements: YOUR_ACHIEVEMENT_ID_35 5/5 completed, YOUR_ACHIEVEMENT_ID_46 5/5 completed",
             "Play Games leaderboard LEADERBOARD_ID_00: 600",
         }, PlayGames(TestGame.Log()));
+    }
+
+    [Fact]
+    public void TheNextRunsSignInMarksTheAchievementsTheServiceKeptAndTheLeaderboardShowsTheLastRunsBest()
+    {
+        string[] jokerBoard = { ". . 3 . .", ". . . . .", ". 2 . . 5", ". . . 1 .", ". 4 . . ." };
+        WithSetting("PLAYGAMES_FILE", Path.GetTempFileName(), () =>
+        {
+            // Run 1: a game over reports the best of 600; run 2: the second joker use completes joker_2 (one step).
+            Host host = TestGame.Boot(TestGame.SavedGame(FullBoard, ("PreviousScore", 600)));
+            foreach (string command in new[] { "free close", "play", "swipe 1 1 right 1", "swipe 1 1 right 1" }) host.Execute(command);
+            host.Quit();
+            WithSetting("PLAYGAMES_STEPS", GPGSIds.achievement_joker_2 + "=1", () =>
+            {
+                host = TestGame.Boot(TestGame.SavedGame(jokerBoard, ("AddedJokerCount", 1), ("Gold", 1000)));
+                foreach (string command in new[] { "play", "joker 1 1" }) host.Execute(command);
+                host.Quit();
+            });
+            TestGame.Log();
+
+            // Run 3: the sign-in marks slot 41, so the next milestone use sends nothing.
+            host = TestGame.Boot(TestGame.SavedGame(jokerBoard, ("AddedJokerCount", 3), ("Gold", 1000)));
+            Assert.True(host.scene.services.achCompleted[41]);
+            foreach (string command in new[] { "achievements", "leaderboard", "play", "joker 1 1" }) host.Execute(command);
+            Assert.Equal(4, PlayerPrefs.GetInt("AddedJokerCount"));
+            Assert.Equal(new[]
+            {
+                "Play Games: sign-in succeeded",
+                "Play Games achievements: ACHIEVEMENT_ID_41 1/1 completed, YOUR_ACHIEVEMENT_ID_35 5/5 completed",
+                "Play Games leaderboard LEADERBOARD_ID_00: 600",
+            }, PlayGames(TestGame.Log()));
+        });
     }
 }

@@ -12,7 +12,7 @@ public class PlayTests
     [Fact]
     public void FirstPlayRunsBothTutorialsThenTheGame()
     {
-        Host host = TestGame.Boot(new Dictionary<string, object> { ["LoginDay"] = DateTime.UtcNow.Day, ["Day"] = DateTime.UtcNow.Day });
+        Host host = TestGame.Boot(new Dictionary<string, object> { ["LoginDay"] = TestGame.Today, ["Day"] = TestGame.Today });
         host.Execute("play");
         Assert.Equal(ScreenTypes.TutorialLevelFirst, host.Game.activeScreen);
         Assert.Equal(new[] { ". . . . .", ". . . . .", ". . . 1 1", ". . . . .", ". . 1 . ." }, TestGame.Board(host));

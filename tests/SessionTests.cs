@@ -36,7 +36,7 @@ public class SessionTests
     [Fact]
     public void TheTutorialsSurviveTheMainMenuAndRestartFromTheFirst()
     {
-        Host host = TestGame.Boot(new Dictionary<string, object> { ["LoginDay"] = DateTime.UtcNow.Day, ["Day"] = DateTime.UtcNow.Day });
+        Host host = TestGame.Boot(new Dictionary<string, object> { ["LoginDay"] = TestGame.Today, ["Day"] = TestGame.Today });
         host.Execute("play");
         host.Execute("stop");
         host.Execute("menu");

@@ -39,6 +39,9 @@ public static class TestGame
 
     public static string PrefsFile { get; private set; }
 
+    /// <summary>Today's day of the month in the zone the game asks the time service for.</summary>
+    public static int Today { get { return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Istanbul").Day; } }
+
     /// <summary>Boots with these saved PlayerPrefs (key to int, float or string) and runs until the main menu is idle.</summary>
     public static Host Boot(Dictionary<string, object> prefs = null, int seed = 1, bool settle = true)
     {
@@ -62,7 +65,7 @@ public static class TestGame
             ["Tutorial"] = 1, ["Save"] = 1, ["FusierTutorial"] = 1, ["PassiveTutorial"] = 1, ["BackTutorial"] = 1,
             ["PreviousNeedJoker"] = 500, ["PreviousNeedBack"] = 200, ["GameGold"] = 0f, ["PreviousScore"] = 0,
             // Today's gift was taken already, so the gift panel stays shut.
-            ["LoginDay"] = DateTime.UtcNow.Day, ["Day"] = DateTime.UtcNow.Day,
+            ["LoginDay"] = Today, ["Day"] = Today,
         };
         for (int r = 0; r < 7; r++)
             for (int c = 0; c < 7; c++)

@@ -1,10 +1,13 @@
 // Stand-in for the Google Play Games plugin (a sign-in service, not available here). It keeps the
-// service's state in memory for the run: whether the player is signed in, each achievement's steps
-// and completion, each leaderboard's best score. Settings: PLAYGAMES_SIGNIN=fail makes sign-in
-// fail; PLAYGAMES_STEPS="ID=n,..." sets how many steps an incremental achievement needs (5 unless
-// set). Callbacks come on the main thread in the next frame, as the service answers later.
+// service's state: whether the player is signed in (for the run), each achievement's steps, total
+// and completion, each leaderboard's best score (in the file PLAYGAMES_FILE where it is set, loaded
+// at activation and written at each change, so they last across runs; else in memory). Settings:
+// PLAYGAMES_SIGNIN=fail makes sign-in fail; PLAYGAMES_STEPS="ID=n,..." sets how many steps an
+// incremental achievement needs (5 unless set). Callbacks come on the main thread in the next
+// frame, as the service answers later.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -56,6 +59,11 @@ namespace GooglePlayGames
         public static PlayGamesPlatform Activate()
         {
             instance = new PlayGamesPlatform();
+            string file = Environment.GetEnvironmentVariable("PLAYGAMES_FILE");
+            if (File.Exists(file))
+                foreach (string[] f in File.ReadAllLines(file).Select(l => l.Split('\t')))
+                    if (f[0] == "achievement") instance.achievements[f[1]] = new Achievement { id = f[1], steps = int.Parse(f[2]), total = int.Parse(f[3]), completed = f[4] == "1" };
+                    else instance.leaderboards[f[1]] = long.Parse(f[2]);
             Social.Active = instance;
             return instance;
         }
@@ -71,7 +79,16 @@ namespace GooglePlayGames
 
         void Answer(Action<bool> callback, Func<bool> work)
         {
-            StandInEngine.Post(() => callback?.Invoke(user.authenticated && work()));
+            StandInEngine.Post(() => callback?.Invoke(user.authenticated && work() && Save()));
+        }
+
+        bool Save()
+        {
+            string file = Environment.GetEnvironmentVariable("PLAYGAMES_FILE");
+            if (!string.IsNullOrEmpty(file))
+                File.WriteAllLines(file, achievements.Values.Select(a => "achievement\t" + a.id + "\t" + a.steps + "\t" + a.total + "\t" + (a.completed ? 1 : 0))
+                    .Concat(leaderboards.Select(b => "leaderboard\t" + b.Key + "\t" + b.Value)));
+            return true;
         }
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)

@@ -1,10 +1,11 @@
 // Stand-in for the two web hosts the game calls, which cannot be reached here:
 // files.gamehost.example (game.txt: the ad unit ids as JSON; blackhole.png: the ad picture, a
-// blank placeholder) and api.timezonedb.com (the current Unix time as JSON in "timestamp",
-// computed at each request). One small HTTP server on 127.0.0.1 that the engine's WWW reaches as
-// its proxy (the http_proxy setting), so the game's URLs stay as they are.
+// blank placeholder) and api.timezonedb.com (for the request's zone=, that zone's local wall-clock
+// time as Unix seconds in "timestamp", from the system's time-zone data; an unknown zone gets
+// "status":"FAILED" and a message). One small HTTP server on 127.0.0.1 that the engine's WWW
+// reaches as its proxy (the http_proxy setting), so the game's URLs stay as they are.
 // Settings: --port N (default 8787); --date yyyy-MM-dd or WEBHOST_DATE: the date the time service
-// answers with (the time of day stays the clock's), so that several days can be tried.
+// answers with (the time of day stays the zone's), so that several days can be tried.
 using System;
 using System.Globalization;
 using System.IO;
@@ -19,6 +20,8 @@ public sealed class WebHost : IDisposable
     readonly TcpListener listener;
     /// <summary>The date the time service answers with; null: today.</summary>
     public DateTime? Date;
+    /// <summary>The instant (UTC) the time service answers for; null: the clock.</summary>
+    public DateTime? Now;
     public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
     public WebHost(int port)
@@ -89,10 +92,15 @@ public sealed class WebHost : IDisposable
             else if (url.Host == "api.timezonedb.com")
             {
                 type = "application/json";
-                DateTime now = DateTime.UtcNow;
-                if (Date.HasValue) now = Date.Value.Date + now.TimeOfDay;
-                long timestamp = (long)(DateTime.SpecifyKind(now, DateTimeKind.Utc) - DateTime.UnixEpoch).TotalSeconds;
-                body = Encoding.UTF8.GetBytes("{\"status\":\"OK\",\"zoneName\":\"Europe/Istanbul\",\"timestamp\":" + timestamp + "}");
+                string zone = System.Web.HttpUtility.ParseQueryString(url.Query)["zone"] ?? "";
+                if (TimeZoneInfo.TryFindSystemTimeZoneById(zone, out TimeZoneInfo info))
+                {
+                    DateTime now = TimeZoneInfo.ConvertTimeFromUtc(Now ?? DateTime.UtcNow, info);
+                    if (Date.HasValue) now = Date.Value.Date + now.TimeOfDay;
+                    long timestamp = (long)(DateTime.SpecifyKind(now, DateTimeKind.Utc) - DateTime.UnixEpoch).TotalSeconds;
+                    body = Encoding.UTF8.GetBytes("{\"status\":\"OK\",\"zoneName\":\"" + zone + "\",\"timestamp\":" + timestamp + "}");
+                }
+                else body = Encoding.UTF8.GetBytes("{\"status\":\"FAILED\",\"message\":\"Record not found.\"}");
             }
             else
             {
