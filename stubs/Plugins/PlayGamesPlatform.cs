@@ -43,6 +43,8 @@ namespace GooglePlayGames
         readonly Dictionary<string, Achievement> achievements = new Dictionary<string, Achievement>();
         readonly Dictionary<string, long> leaderboards = new Dictionary<string, long>();
         readonly Dictionary<string, int> stepsToComplete = new Dictionary<string, int>();
+        /// <summary>Where the state is kept (PLAYGAMES_FILE at activation); null: in memory.</summary>
+        string file;
 
         PlayGamesPlatform()
         {
@@ -58,10 +60,9 @@ namespace GooglePlayGames
         /// <summary>Makes a fresh service the active Social platform.</summary>
         public static PlayGamesPlatform Activate()
         {
-            instance = new PlayGamesPlatform();
-            string file = Environment.GetEnvironmentVariable("PLAYGAMES_FILE");
-            if (File.Exists(file))
-                foreach (string[] f in File.ReadAllLines(file).Select(l => l.Split('\t')))
+            instance = new PlayGamesPlatform { file = Environment.GetEnvironmentVariable("PLAYGAMES_FILE") };
+            if (File.Exists(instance.file))
+                foreach (string[] f in File.ReadAllLines(instance.file).Select(l => l.Split('\t')))
                     if (f[0] == "achievement") instance.achievements[f[1]] = new Achievement { id = f[1], steps = int.Parse(f[2]), total = int.Parse(f[3]), completed = f[4] == "1" };
                     else instance.leaderboards[f[1]] = long.Parse(f[2]);
             Social.Active = instance;
@@ -79,16 +80,19 @@ namespace GooglePlayGames
 
         void Answer(Action<bool> callback, Func<bool> work)
         {
-            StandInEngine.Post(() => callback?.Invoke(user.authenticated && work() && Save()));
+            StandInEngine.Post(() =>
+            {
+                bool done = user.authenticated && work();
+                if (done) Save();
+                callback?.Invoke(done);
+            });
         }
 
-        bool Save()
+        void Save()
         {
-            string file = Environment.GetEnvironmentVariable("PLAYGAMES_FILE");
             if (!string.IsNullOrEmpty(file))
                 File.WriteAllLines(file, achievements.Values.Select(a => "achievement\t" + a.id + "\t" + a.steps + "\t" + a.total + "\t" + (a.completed ? 1 : 0))
                     .Concat(leaderboards.Select(b => "leaderboard\t" + b.Key + "\t" + b.Value)));
-            return true;
         }
 
         public void IncrementAchievement(string achievementID, int steps, Action<bool> callback)
