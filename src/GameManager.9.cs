@@ -222,12 +222,15 @@ public partial class GameManager : MonoBehaviour {
         {
             if (generateCount == 1)
             {
-                firstGenerate = false;
-                secondGenerate = false;
-                thirdGenerate = false;
-                StopCoroutine(RandomGenerateMerge(EmptyTiles[transitionIndexNumber].indRow, EmptyTiles[transitionIndexNumber].indCol));
-                StartCoroutine(RandomGenerateMerge(EmptyTiles[transitionIndexNumber].indRow, EmptyTiles[transitionIndexNumber].indCol));
-                EmptyTiles.RemoveAt(transitionIndexNumber);
+                if (firstGenerate)
+                {
+                    firstGenerate = false;
+                    secondGenerate = false;
+                    thirdGenerate = false;
+                    StopCoroutine(RandomGenerateMerge(EmptyTiles[transitionIndexNumber].indRow, EmptyTiles[transitionIndexNumber].indCol));
+                    StartCoroutine(RandomGenerateMerge(EmptyTiles[transitionIndexNumber].indRow, EmptyTiles[transitionIndexNumber].indCol));
+                    EmptyTiles.RemoveAt(transitionIndexNumber);
+                }
             }
             else if (generateCount == 2)
             {

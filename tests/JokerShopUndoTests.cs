@@ -106,6 +106,27 @@ public class JokerShopUndoTests
     }
 
     [Fact]
+    public void BackTurnOfATurnThatBroughtOneDieRunsNoMergeCheckAgainAndLeavesTheButtonOff()
+    {
+        Host host = TestGame.Boot(TestGame.SavedGame(new[] { ".....", ".....", ".....", ".....", "....." }, ("Gold", 5000)));
+        foreach (string command in new[] { "play", "stop", "restart", "swipe 1 1 right 1", "swipe 2 1 right 1", "swipe 3 1 right 1", "swipe 4 1 right 1", "swipe 5 1 right 1" })
+            host.Execute(command);
+        string[] before = TestGame.Board(host);
+        int dice = TestGame.Dice(host);
+        host.Execute("swipe 1 2 down 1");
+        Assert.Equal(dice + 1, TestGame.Dice(host));
+        TestGame.Log();
+        host.Execute("back");
+        host.Execute("yes");
+        host.Execute("wait 3");
+        Assert.Equal(before, TestGame.Board(host));
+        Assert.DoesNotContain(TestGame.Log(), line => line.StartsWith("Exception:"));
+        Assert.Contains("back 400 (off)", host.Describe());
+        host.Execute("swipe 1 2 down 1");
+        Assert.Contains("back 400 (on)", host.Describe());
+    }
+
+    [Fact]
     public void BackTurnWithoutEnoughGoldOpensTheShopAndANewGameDisablesIt()
     {
         Host host = TestGame.Boot(TestGame.SavedGame(new[] { "11...", "..1..", ".....", ".....", "....." }, ("Gold", 100)));
