@@ -7,6 +7,7 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
+using System.Collections.Generic;
 
 public class BlurEffect : MonoBehaviour
 { 
@@ -42,6 +43,10 @@ public class BlurEffect : MonoBehaviour
     public RenderTexture blurCameraTexture;
     public RenderTexture tileCameraTexture;
     public RenderTexture shareCameraTexture;
+
+    // The latest capture of each index and of the board; each is released when it is replaced.
+    private Dictionary<int, Sprite> _captures = new Dictionary<int, Sprite>();
+    private Sprite _tileCapture;
 
     void Awake() {instance = this;}
     
@@ -86,34 +91,37 @@ public class BlurEffect : MonoBehaviour
         sprite.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
         sprite.Apply();
 
+        Sprite old;
+        if (_captures.TryGetValue(_index, out old)) { Destroy(old.texture); Destroy(old); }
+
         if(_index == 0)
         {
             // Pivot (0,0) is the bottom-left corner; every branch builds its sprite this way.
-            blurStopMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurStopMenuImg.sprite = _captures[0] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 1)
         {
-            blurSettingMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurSettingMenuImg.sprite = _captures[1] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 2)
         {
-            languagesMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            languagesMenuImg.sprite = _captures[2] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 3)
         {
-            blurBackMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurBackMenuImg.sprite = _captures[3] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 4)
         {
-            purchaseMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            purchaseMenuImg.sprite = _captures[4] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 5)
         {
-            freeMenuImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            freeMenuImg.sprite = _captures[5] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 6)
         {
-            gameOverImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            gameOverImg.sprite = _captures[6] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
             // Game over shares the sprite with GameManager's appearBG, then restores the camera
             // and hides blurObj before TileSaveScreen, so the board is rendered with BlurBehind
             // off.
@@ -126,15 +134,15 @@ public class BlurEffect : MonoBehaviour
         }
         else if(_index == 7)
         {
-            fusierTutorialImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            fusierTutorialImg.sprite = _captures[7] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 8)
         {
-            passiveTutorialImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            passiveTutorialImg.sprite = _captures[8] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         else if(_index == 9)
         {
-            allTutorialsImg.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            allTutorialsImg.sprite = _captures[9] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         }
         
         // All other indexes, including unmatched ones, restore here; index 6 already did so before
@@ -164,7 +172,8 @@ public class BlurEffect : MonoBehaviour
         sprite.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
         sprite.Apply();
 
-        tileRenderIMG.sprite = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+        if (_tileCapture) { Destroy(_tileCapture.texture); Destroy(_tileCapture); }
+        tileRenderIMG.sprite = _tileCapture = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
         appearTileRenderIMG.sprite = tileRenderIMG.sprite;
 
         tileRenderCrop.anchoredPosition = new Vector2(141, -63.4f);

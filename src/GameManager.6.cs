@@ -654,6 +654,8 @@ public partial class GameManager : MonoBehaviour {
             t.distanceTwo = false;
             t.distanceThree = false;
             t.distanceFour = false;
+            t.distanceFive = false;
+            t.distanceSix = false;
             t.basePosition = new Vector2(0, 0);
 
         }

@@ -589,6 +589,8 @@ public partial class GameManager : MonoBehaviour
             tile.distanceTwo = false;
             tile.distanceThree = false;
             tile.distanceFour = false;
+            tile.distanceFive = false;
+            tile.distanceSix = false;
 
             tile.basePosition = new Vector2(0f, 0f);
         }

@@ -254,7 +254,8 @@ public class WebTextFileChecker : MonoBehaviour
 
         if (GameManager.instance.activeScreen == ScreenTypes.MainMenu && !fbActive && !videoActive)
         {
-            loginDay = int.Parse(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())).Day.ToString());
+            // Days since 1970 on the zone's clock, so day differences run on across months.
+            loginDay = (int)(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())) - UnixTimeStampToDateTime(0)).TotalDays;
 
             if (!firstStart && !buttonStart)
             {
@@ -300,7 +301,7 @@ public class WebTextFileChecker : MonoBehaviour
         }
         else if(fbActive)
         {
-            fbLoginDay = int.Parse(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())).Day.ToString());
+            fbLoginDay = (int)(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())) - UnixTimeStampToDateTime(0)).TotalDays;
 
             PlayerPrefs.SetInt("FBLoginDay", fbLoginDay);
 
@@ -309,7 +310,7 @@ public class WebTextFileChecker : MonoBehaviour
         else if(videoActive)
         {
 
-            videoLoginDay = int.Parse(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())).Day.ToString());
+            videoLoginDay = (int)(UnixTimeStampToDateTime(double.Parse(data["timestamp"].ToString())) - UnixTimeStampToDateTime(0)).TotalDays;
 
             PlayerPrefs.SetInt("VideoLoginDay", videoLoginDay);
             videoActive = false;

@@ -71,6 +71,14 @@ public class BlurTests
             foreach (string render in TestGame.Log().Where(l => l.StartsWith("render")))
                 Assert.Equal((command, "render BlurCamera, blur on, blur object shown, viewport 360x640"), (command, render));
         }
+
+        // A panel opened again replaces its capture: the one before is released with its texture.
+        Sprite first = host.scene.blur.purchaseMenuImg.sprite;
+        host.Execute("shop close");
+        host.Execute("shop");
+        Assert.False(first);
+        Assert.False(first.texture);
+        Assert.True(host.scene.blur.purchaseMenuImg.sprite.texture);
     }
 
     [Fact]

@@ -60,6 +60,16 @@ public class GiftTests : IDisposable
     }
 
     [Fact]
+    public void TheWeekRunsOnAcrossTheEndOfAMonth()
+    {
+        TestGame.Web.Date = new DateTime(2024, 2, 28);
+        Host host = TestGame.Boot();
+        host.Execute("free close");
+        host = NextLaunch(host, 1);
+        Assert.StartsWith("gifts: day1=50(taken) day2=- day3=100 day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
+    }
+
+    [Fact]
     public void WithTheHostsDownUsesTheDefaultAdIdsAndShowsOnlyTheGiftsTaken()
     {
         TestGame.WebRunning = false;
@@ -78,14 +88,15 @@ public class GiftTests : IDisposable
     public void FreeCoinsAddFiftyAndTheShareAndVideoGiftsAreOnOnlyOnADayNotYetUsed()
     {
         TestGame.Web.Date = new DateTime(2024, 3, 1);
-        Host host = TestGame.Boot(new Dictionary<string, object> { ["Day"] = 1, ["LoginDay"] = 1, ["FirstDayValue"] = 0, ["SeventhDayValue"] = 50, ["DailyValue"] = 50 });
+        int march1 = (int)(new DateTime(2024, 3, 1) - DateTime.UnixEpoch).TotalDays;
+        Host host = TestGame.Boot(new Dictionary<string, object> { ["Day"] = march1, ["LoginDay"] = march1, ["FirstDayValue"] = 0, ["SeventhDayValue"] = 50, ["DailyValue"] = 50 });
         Assert.Equal("", host.Execute("free"));
         Assert.StartsWith("gifts: day1=50(taken) day2=- day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
         Assert.Equal("", host.Execute("free coins"));
         Assert.Equal(50, PlayerPrefs.GetInt("Gold"));
         Assert.Equal("", host.Execute("fb"));
         Assert.Equal("", host.Execute("video"));
-        Assert.Equal((1, 1), (PlayerPrefs.GetInt("FBLoginDay"), PlayerPrefs.GetInt("VideoLoginDay")));
+        Assert.Equal((march1, march1), (PlayerPrefs.GetInt("FBLoginDay"), PlayerPrefs.GetInt("VideoLoginDay")));
 
         host.Execute("free close");
         host.Execute("free");

@@ -39,8 +39,8 @@ public static class TestGame
 
     public static string PrefsFile { get; private set; }
 
-    /// <summary>Today's day of the month in the zone the game asks the time service for.</summary>
-    public static int Today { get { return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Istanbul").Day; } }
+    /// <summary>Today as the game counts days (since 1970) in the zone it asks the time service for.</summary>
+    public static int Today { get { return (int)(TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Istanbul").Date - DateTime.UnixEpoch).TotalDays; } }
 
     /// <summary>Boots with these saved PlayerPrefs (key to int, float or string) and runs until the main menu is idle.</summary>
     public static Host Boot(Dictionary<string, object> prefs = null, int seed = 1, bool settle = true)

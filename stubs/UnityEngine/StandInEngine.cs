@@ -261,6 +261,7 @@ namespace UnityEngine
                     c.gameObject.components.Remove(c);
                     components.Remove(c);
                 }
+                else o.destroyed = true;
             }
             destroyQueue.Clear();
         }
