@@ -27,24 +27,9 @@ public static class Program
 
     static void MapTesterExample(int width, int height, float drag)
     {
-        StandInEngine.BeginLoad();
-        var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
-        cameraObject.transform.position = new Vector3(0, 0, -10);
-        Camera camera = cameraObject.AddComponent<Camera>();
-        // The prefabs are assets, not scene objects: kept far outside the camera's view.
-        var marker = new GameObject("Marker");
-        var gameTile = new GameObject("GameTile", typeof(TileNumber), typeof(BoxCollider2D));
-        marker.transform.position = gameTile.transform.position = new Vector3(100, 100, 0);
-        GameObject map = new GameObject("Map"), gameMap = new GameObject("GameMap"), holder = new GameObject("Holder");
-        MapTester tester = new GameObject("MapTester").AddComponent<MapTester>();
-        tester.mapContainer = map;
-        tester.tilePrefab = marker;
-        tester.gameMapContainer = gameMap;
-        tester.gameTilePrefab = gameTile;
-        tester.transformObj = holder;
-        tester.mapWidth = width;
-        tester.mapHeight = height;
-        StandInEngine.EndLoad();
+        MapTester tester = ExampleScenes.MapTesterScene(width, height);
+        GameObject map = tester.mapContainer, gameMap = tester.gameMapContainer, holder = tester.transformObj;
+        Camera camera = Camera.main;
         StandInEngine.Step();
         foreach (string line in StandInEngine.log) Console.WriteLine("log: " + line);
         foreach (Transform container in new[] { map.transform, gameMap.transform })
@@ -74,16 +59,51 @@ public static class Program
     static void AutoGridExample(Vector2 size, bool isColumn, int count, int cells)
     {
         StandInEngine.BeginLoad();
+        // Spacing and padding stay 0.
+        AutoGridLayout grid = ExampleScenes.AutoGridScene(size, isColumn, count, cells);
+        StandInEngine.EndLoad();
+        StandInEngine.Step();
+        Console.WriteLine("cellSize: " + At(grid.cellSize));
+    }
+}
+
+/// <summary>What each part's fields need, built on the stand-in engine; the examples and the tests build the parts here.</summary>
+public static class ExampleScenes
+{
+    /// <summary>A loaded scene of a main camera, MapTester's two prefabs, its containers and holder, for a WIDTHxHEIGHT map.</summary>
+    public static MapTester MapTesterScene(int width, int height)
+    {
+        StandInEngine.BeginLoad();
+        var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
+        cameraObject.transform.position = new Vector3(0, 0, -10);
+        cameraObject.AddComponent<Camera>();
+        // The prefabs are assets, not scene objects: kept far outside the camera's view.
+        var marker = new GameObject("Marker");
+        var gameTile = new GameObject("GameTile", typeof(TileNumber), typeof(BoxCollider2D));
+        marker.transform.position = gameTile.transform.position = new Vector3(100, 100, 0);
+        MapTester tester = new GameObject("MapTester").AddComponent<MapTester>();
+        tester.mapContainer = new GameObject("Map");
+        tester.tilePrefab = marker;
+        tester.gameMapContainer = new GameObject("GameMap");
+        tester.gameTilePrefab = gameTile;
+        tester.transformObj = new GameObject("Holder");
+        tester.mapWidth = width;
+        tester.mapHeight = height;
+        StandInEngine.EndLoad();
+        return tester;
+    }
+
+    /// <summary>An AutoGridLayout of this size with a row or column count and CELLS children (call while loading).</summary>
+    public static AutoGridLayout AutoGridScene(Vector2 size, bool isColumn, int count, int cells)
+    {
         AutoGridLayout grid = new GameObject("Grid", typeof(RectTransform)).AddComponent<AutoGridLayout>();
         grid.rectTransform.sizeDelta = size;
-        // The serialized settings, as the inspector holds them; spacing and padding stay 0.
+        // The serialized settings, as the inspector holds them.
         BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
         typeof(AutoGridLayout).GetField("m_IsColumn", flags).SetValue(grid, isColumn);
         typeof(AutoGridLayout).GetField(isColumn ? "m_Column" : "m_Row", flags).SetValue(grid, count);
         for (int i = 0; i < cells; i++)
             new GameObject("Cell" + i, typeof(RectTransform)).transform.SetParent(grid.transform);
-        StandInEngine.EndLoad();
-        StandInEngine.Step();
-        Console.WriteLine("cellSize: " + At(grid.cellSize));
+        return grid;
     }
 }

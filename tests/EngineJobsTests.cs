@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -15,22 +14,9 @@ public class EngineJobsTests
     public void MapTesterBuildsBothMapsAndDragsAPressedMarkerAlongX()
     {
         StandInEngine.Reset();
-        StandInEngine.BeginLoad();
-        var cameraObject = new GameObject("Main Camera") { tag = "MainCamera" };
-        cameraObject.transform.position = new Vector3(0, 0, -10);
-        Camera camera = cameraObject.AddComponent<Camera>();
-        // The prefabs are assets, not scene objects: kept far outside the camera's view.
-        var marker = new GameObject("Marker");
-        var gameTile = new GameObject("GameTile", typeof(TileNumber), typeof(BoxCollider2D));
-        marker.transform.position = gameTile.transform.position = new Vector3(100, 100, 0);
-        GameObject map = new GameObject("Map"), gameMap = new GameObject("GameMap"), holder = new GameObject("Holder");
-        MapTester tester = new GameObject("MapTester").AddComponent<MapTester>();
-        tester.mapContainer = map;
-        tester.tilePrefab = marker;
-        tester.gameMapContainer = gameMap;
-        tester.gameTilePrefab = gameTile;
-        tester.transformObj = holder;
-        StandInEngine.EndLoad();
+        MapTester tester = ExampleScenes.MapTesterScene(5, 5);
+        GameObject map = tester.mapContainer, gameMap = tester.gameMapContainer, holder = tester.transformObj;
+        Camera camera = Camera.main;
         StandInEngine.Step();
 
         Assert.Contains("Created a new5x5map", StandInEngine.log);
@@ -79,16 +65,9 @@ public class EngineJobsTests
 
     static AutoGridLayout Grid(bool isColumn, int count)
     {
-        AutoGridLayout grid = new GameObject("Grid", typeof(RectTransform)).AddComponent<AutoGridLayout>();
-        grid.rectTransform.sizeDelta = new Vector2(400, 300);
+        AutoGridLayout grid = ExampleScenes.AutoGridScene(new Vector2(400, 300), isColumn, count, 7);
         grid.padding = new RectOffset(10, 20, 30, 40);
         grid.spacing = new Vector2(5, 6);
-        // The serialized settings, as the inspector holds them.
-        BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        typeof(AutoGridLayout).GetField("m_IsColumn", flags).SetValue(grid, isColumn);
-        typeof(AutoGridLayout).GetField(isColumn ? "m_Column" : "m_Row", flags).SetValue(grid, count);
-        for (int i = 0; i < 7; i++)
-            new GameObject("Cell" + i, typeof(RectTransform)).transform.SetParent(grid.transform);
         return grid;
     }
 

@@ -88,7 +88,7 @@ public class GiftTests : IDisposable
     public void FreeCoinsAddFiftyAndTheShareAndVideoGiftsAreOnOnlyOnADayNotYetUsed()
     {
         TestGame.Web.Date = new DateTime(2024, 3, 1);
-        int march1 = (int)(new DateTime(2024, 3, 1) - DateTime.UnixEpoch).TotalDays;
+        int march1 = (int)(TestGame.Web.Date.Value - DateTime.UnixEpoch).TotalDays;
         Host host = TestGame.Boot(new Dictionary<string, object> { ["Day"] = march1, ["LoginDay"] = march1, ["FirstDayValue"] = 0, ["SeventhDayValue"] = 50, ["DailyValue"] = 50 });
         Assert.Equal("", host.Execute("free"));
         Assert.StartsWith("gifts: day1=50(taken) day2=- day3=- day4=- day5=- day6=- day7=- |", Line(host, "gifts:"));
