@@ -86,10 +86,10 @@ public class BlurEffect : MonoBehaviour
         
         // Sized from the render texture so ReadPixels copies the full frame to the origin; RGB24
         // drops alpha and no mipmaps are made.
-        Texture2D sprite = new Texture2D(Camera.main.targetTexture.width, Camera.main.targetTexture.height, TextureFormat.RGB24, false);
+        Texture2D texture = new Texture2D(Camera.main.targetTexture.width, Camera.main.targetTexture.height, TextureFormat.RGB24, false);
 
-        sprite.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
-        sprite.Apply();
+        texture.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
+        texture.Apply();
 
         Sprite old;
         if (_captures.TryGetValue(_index, out old)) { Destroy(old.texture); Destroy(old); }
@@ -97,31 +97,31 @@ public class BlurEffect : MonoBehaviour
         if(_index == 0)
         {
             // Pivot (0,0) is the bottom-left corner; every branch builds its sprite this way.
-            blurStopMenuImg.sprite = _captures[0] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurStopMenuImg.sprite = _captures[0] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 1)
         {
-            blurSettingMenuImg.sprite = _captures[1] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurSettingMenuImg.sprite = _captures[1] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 2)
         {
-            languagesMenuImg.sprite = _captures[2] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            languagesMenuImg.sprite = _captures[2] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 3)
         {
-            blurBackMenuImg.sprite = _captures[3] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            blurBackMenuImg.sprite = _captures[3] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 4)
         {
-            purchaseMenuImg.sprite = _captures[4] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            purchaseMenuImg.sprite = _captures[4] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 5)
         {
-            freeMenuImg.sprite = _captures[5] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            freeMenuImg.sprite = _captures[5] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 6)
         {
-            gameOverImg.sprite = _captures[6] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            gameOverImg.sprite = _captures[6] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
             // Game over shares the sprite with GameManager's appearBG, then restores the camera
             // and hides blurObj before TileSaveScreen, so the board is rendered with BlurBehind
             // off.
@@ -134,15 +134,15 @@ public class BlurEffect : MonoBehaviour
         }
         else if(_index == 7)
         {
-            fusierTutorialImg.sprite = _captures[7] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            fusierTutorialImg.sprite = _captures[7] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 8)
         {
-            passiveTutorialImg.sprite = _captures[8] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            passiveTutorialImg.sprite = _captures[8] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         else if(_index == 9)
         {
-            allTutorialsImg.sprite = _captures[9] = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+            allTutorialsImg.sprite = _captures[9] = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         }
         
         // All other indexes, including unmatched ones, restore here; index 6 already did so before
@@ -167,13 +167,13 @@ public class BlurEffect : MonoBehaviour
 
         Camera.main.Render();
         
-        Texture2D sprite = new Texture2D(Camera.main.targetTexture.width, Camera.main.targetTexture.height, TextureFormat.RGB24, false);
+        Texture2D texture = new Texture2D(Camera.main.targetTexture.width, Camera.main.targetTexture.height, TextureFormat.RGB24, false);
 
-        sprite.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
-        sprite.Apply();
+        texture.ReadPixels(new Rect(0, 0, Camera.main.targetTexture.width, Camera.main.targetTexture.height), 0, 0);
+        texture.Apply();
 
         if (_tileCapture) { Destroy(_tileCapture.texture); Destroy(_tileCapture); }
-        tileRenderIMG.sprite = _tileCapture = Sprite.Create(sprite, new Rect(0, 0, sprite.width, sprite.height), new Vector2(0, 0));
+        tileRenderIMG.sprite = _tileCapture = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0, 0));
         appearTileRenderIMG.sprite = tileRenderIMG.sprite;
 
         tileRenderCrop.anchoredPosition = new Vector2(141, -63.4f);
@@ -199,10 +199,10 @@ public class BlurEffect : MonoBehaviour
         
         // Copies pixels starting 260 rows up from the bottom of the share texture into a fixed
         // 510×245 texture.
-        Texture2D sprite = new Texture2D(510, 245, TextureFormat.RGB24, false);
+        Texture2D texture = new Texture2D(510, 245, TextureFormat.RGB24, false);
 
-        sprite.ReadPixels(new Rect(0, 260, sprite.width, sprite.height), 0, 0);
-        sprite.Apply();
+        texture.ReadPixels(new Rect(0, 260, texture.width, texture.height), 0, 0);
+        texture.Apply();
 
         Camera.main.targetTexture = null;
     }
