@@ -41,12 +41,12 @@ public partial class GameManager : MonoBehaviour {
 
             if (PlayerPrefs.GetInt("Save") == 1 && AllTiles[0, 0] != null)
             {
-                int s = 0;
-                foreach (var item in AllTiles)
+                int count = 0;
+                foreach (Tile tile in AllTiles)
                 {
-                    PlayerPrefs.SetInt("JokerCount" + s, item.jokerCount);
-                    PlayerPrefs.SetInt("AllTiles" + s, item.Number);
-                    s += 1;
+                    PlayerPrefs.SetInt("JokerCount" + count, tile.jokerCount);
+                    PlayerPrefs.SetInt("AllTiles" + count, tile.Number);
+                    count += 1;
                 }
 
                 PlayerPrefs.SetInt("PreviousScore", Score);
@@ -312,24 +312,24 @@ public partial class GameManager : MonoBehaviour {
     {
         yield return new WaitForSeconds(0.3f);
 
-        int ElmIndex = 0;
+        int count = 0;
 
-        foreach (Tile T in AllTiles)
+        foreach (Tile tile in AllTiles)
         {
-            T.appearActive = true;
-            T.jokerCount = PlayerPrefs.GetInt("JokerCount" + ElmIndex);
-            T.Number = PlayerPrefs.GetInt("AllTiles" + ElmIndex);
-            if (T.Number == 0)
+            tile.appearActive = true;
+            tile.jokerCount = PlayerPrefs.GetInt("JokerCount" + count);
+            tile.Number = PlayerPrefs.GetInt("AllTiles" + count);
+            if (tile.Number == 0)
             {
-                T.appearActive = false;
+                tile.appearActive = false;
             }
 
-            if (T.Number != 0 && T.baseTile)
+            if (tile.Number != 0 && tile.baseTile)
             {
-                T.PlayAppearAnimation();
+                tile.PlayAppearAnimation();
                 yield return new WaitForSeconds(0.1f);
             }
-            ElmIndex += 1;
+            count += 1;
         }
 
         draggingActive = true;
