@@ -377,7 +377,6 @@ public partial class GameManager : MonoBehaviour {
         
         while (timer <= 0.5f)
         {
-            float startGold = 0;
             timer += Time.deltaTime;
             if (_index == 1)
             {
@@ -389,8 +388,7 @@ public partial class GameManager : MonoBehaviour {
             }
             else if (_index == 3)
             {
-                startGold = firstGameGold;
-                UIManager.instance.gameOverMenuCores.text = Mathf.RoundToInt(Mathf.Lerp(startGold, endGold, 2 * timer)).ToString();
+                UIManager.instance.gameOverMenuCores.text = Mathf.RoundToInt(Mathf.Lerp(firstGameGold, endGold, 2 * timer)).ToString();
             }
 
             yield return null;
@@ -541,11 +539,11 @@ public partial class GameManager : MonoBehaviour {
 
             if (_index == 1)
             {
-                UIManager.instance.mainMenuCores.text = Mathf.RoundToInt(Mathf.Lerp(firstGoldValue, endCore, 2 * timer)).ToString(); ;
+                UIManager.instance.mainMenuCores.text = Mathf.RoundToInt(Mathf.Lerp(firstGoldValue, endCore, 2 * timer)).ToString();
             }
             else if (_index == 2)
             {
-                UIManager.instance.goldText.text = Mathf.RoundToInt(Mathf.Lerp(firstGoldValue, endCore, 2 * timer)).ToString(); ;
+                UIManager.instance.goldText.text = Mathf.RoundToInt(Mathf.Lerp(firstGoldValue, endCore, 2 * timer)).ToString();
             }
             yield return null;
         }

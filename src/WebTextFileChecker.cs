@@ -646,9 +646,7 @@ public class WebTextFileChecker : MonoBehaviour
         yield return imageURLWWW;
         if (imageURLWWW.texture != null)
         {
-            Sprite sprite = new Sprite();
-            sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 481, 854), Vector2.zero);
-            advertIMG.sprite = sprite;
+            advertIMG.sprite = Sprite.Create(imageURLWWW.texture, new Rect(0, 0, 481, 854), Vector2.zero);
         }
 
         yield return null;
