@@ -733,9 +733,9 @@ public partial class GameManager : MonoBehaviour {
 
 	}
 
-	public void ScrollRectActive(bool actpasv)
+	public void ScrollRectActive(bool active)
 	{
-		GetComponent<ScrollRect> ().enabled = actpasv;
+		GetComponent<ScrollRect> ().enabled = active;
 	}
 
 
